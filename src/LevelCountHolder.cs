@@ -1,0 +1,4 @@
+public class LevelCountHolder
+{
+    public static int level = 1;
+}
