@@ -347,19 +347,19 @@ public class GameManager : MonoBehaviour
         }
         else if (hittenObjects.Contains(aim1.name))
         {
-            Result(true, 500);
+            Result(true, aim1Score);
         }
         else if (hittenObjects.Contains(aim2.name))
         {
-            Result(true, 300);
+            Result(true, aim2Score);
         }
         else if (hittenObjects.Contains(aim3.name))
         {
-            Result(true, 200);
+            Result(true, aim3Score);
         }
         else if (hittenObjects.Contains(aim4.name) || hittenObjects.Count == 0 || hittenObjects == null)
         {
-            Result(true, 100);
+            Result(true, aim4Score);
         }
         UpdateGUI();
         if (knifeAmount < 1 && hp > 0)
