@@ -311,7 +311,7 @@ public class GameManager : MonoBehaviour
                 if (rayHit.transform.tag == "Aim")
                 {
                     knifeAmount = knifeAmount - 1;
-                    GameObject knife = Instantiate(flyingKnife, rayHit.point, Quaternion.identity) as GameObject;
+                    GameObject knife = Instantiate(flyingKnife, rayHit.point, Quaternion.identity);
                     StartCoroutine(Hit(knife));
                     SoundManager.PlayTrow();
                     CancelInvoke("TurnOnNormalFace");
@@ -339,7 +339,7 @@ public class GameManager : MonoBehaviour
         if (hittenObjects.Contains(GirlAim.name))
         {
             Result(false, 0);
-            GameObject bloodFontainOBJ = Instantiate(bloodFontain) as GameObject;
+            GameObject bloodFontainOBJ = Instantiate(bloodFontain);
             bloodFontainOBJ.transform.parent = knifeAndBloodHolder.transform;
             if (hittenObjects.Contains(aim4.name))
                 bloodFontainOBJ.transform.localPosition = knife.transform.localPosition*0.75f;
