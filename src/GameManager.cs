@@ -399,23 +399,23 @@ public class GameManager : MonoBehaviour
 
     void LoadClothes()
     {
-        headdress.SetActive((LevelCountHolder.level < 2) ? true : false);
-        chain.SetActive((LevelCountHolder.level < 3) ? true : false);
-        shoes.SetActive((LevelCountHolder.level < 4) ? true : false);
-        jacket.SetActive((LevelCountHolder.level < 5) ? true : false);
-        blouse.SetActive((LevelCountHolder.level < 6) ? true : false);
-        trousers.SetActive((LevelCountHolder.level < 7) ? true : false);
-        top.SetActive((LevelCountHolder.level < 8) ? true : false);
-        shorts.SetActive((LevelCountHolder.level < 9) ? true : false);
+        headdress.SetActive(LevelCountHolder.level < 2);
+        chain.SetActive(LevelCountHolder.level < 3);
+        shoes.SetActive(LevelCountHolder.level < 4);
+        jacket.SetActive(LevelCountHolder.level < 5);
+        blouse.SetActive(LevelCountHolder.level < 6);
+        trousers.SetActive(LevelCountHolder.level < 7);
+        top.SetActive(LevelCountHolder.level < 8);
+        shorts.SetActive(LevelCountHolder.level < 9);
     }
 
     void LoadStopper()
     {
-        stopper12.SetActive((LevelCountHolder.level == 1 || LevelCountHolder.level == 2) ? true : false);
-        stopper34.SetActive((LevelCountHolder.level == 3 || LevelCountHolder.level == 4) ? true : false);
-        stopper56.SetActive((LevelCountHolder.level == 5 || LevelCountHolder.level == 6) ? true : false);
-        stopper78.SetActive((LevelCountHolder.level == 7 || LevelCountHolder.level == 8) ? true : false);
-        stopper9.SetActive((LevelCountHolder.level == 9) ? true : false);
+        stopper12.SetActive(LevelCountHolder.level == 1 || LevelCountHolder.level == 2);
+        stopper34.SetActive(LevelCountHolder.level == 3 || LevelCountHolder.level == 4);
+        stopper56.SetActive(LevelCountHolder.level == 5 || LevelCountHolder.level == 6);
+        stopper78.SetActive(LevelCountHolder.level == 7 || LevelCountHolder.level == 8);
+        stopper9.SetActive(LevelCountHolder.level == 9);
     }
 
     void SetHp()
